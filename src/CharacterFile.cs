@@ -1,0 +1,208 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.IO;
+using System.Linq;
+using System.Xml;
+using System.Xml.Linq;
+
+namespace dordeTia.NPCEditor
+{
+    public class CharacterFile
+    {
+        public ObservableCollection<Character> Characters { get; set; }
+        public string Filepath { get; set; }
+
+        public CharacterFile()
+        {
+            Characters = new ObservableCollection<Character>();
+            Filepath = null;
+        }
+
+        public CharacterFile(string _filepath)
+        {
+            Characters = new ObservableCollection<Character>();
+            Load(_filepath);
+        }
+
+        public bool Load(string _filepath)
+        {
+            XmlReaderSettings settings = new XmlReaderSettings()
+            {
+                IgnoreComments = true
+            };
+
+            XmlReader reader;
+            try
+            {
+                reader = XmlReader.Create(_filepath, settings);
+            }
+            catch (System.IO.IOException e)
+            {
+                throw e;
+            }
+
+            XmlDocument doc = new XmlDocument();
+            try
+            {
+                doc.Load(reader);
+            }
+            catch (System.Xml.XmlException e)
+            {
+                reader.Close();
+                throw e;
+            }
+            reader.Close();
+
+            Filepath = _filepath;
+            Characters.Clear();
+            foreach (XmlNode node in doc.DocumentElement)
+            {
+                if (node.Attributes != null)
+                {
+                    var typeAttr = node.Attributes.GetNamedItem("id");
+                    var teamDefaultAttr = node.Attributes.GetNamedItem("team_default");
+                    var noRandomAttr = node.Attributes.GetNamedItem("no_random");
+
+                    if (typeAttr != null)
+                    {
+                        var character = new Character(typeAttr.Value);
+                        if (teamDefaultAttr != null)
+                        {
+                            character.IsTeamDefault = true;
+                        }
+                        if (noRandomAttr != null)
+                        {
+                            character.IsNoRandom = true;
+                        }
+
+                        int i = 0;
+                        foreach (XmlNode propNode in node.ChildNodes)
+                        {
+                            if (propNode.Name == "#text")
+                            {
+                                var words = propNode.Value.Split('\n');
+                                foreach (var item in words)
+                                {
+                                    if (!string.IsNullOrWhiteSpace(item))
+                                    {
+                                        character.Includes.Add(new IncludeItem(item));
+                                    }
+                                }
+                            }
+
+                            if (propNode.Name != "#text" && propNode.Name != "#comment")
+                            {
+                                character.Properties.Add(new CharacterProperty(propNode.Name, propNode.InnerText));
+
+                                if (propNode.Attributes.Count > 0)
+                                {
+                                    foreach (XmlNode subproperty in propNode.Attributes)
+                                    {
+                                        var prop = character.Properties.ElementAt(i);
+                                        var newSubprop = new CharacterPropertyNode(subproperty.Name, subproperty.Value)
+                                        {
+                                            Parent = prop
+                                        };
+                                        prop.Subproperties.Add(newSubprop);
+                                    }
+                                }
+
+                                i++;
+                            }
+                        }
+                        Characters.Add(character);
+                    }
+                }
+            }
+
+            return true;
+        }
+
+        public List<string> GetIdList()
+        {
+            return Characters.Select((Character c) => { return c.Id; }).ToList();
+        }
+
+        public void Save(string _filepath)
+        {
+            XDocument doc = new XDocument();
+            XElement root = new XElement("xml");
+
+            foreach (var character in Characters)
+            {
+                XElement el = new XElement("specific_character");
+
+                XAttribute typeAttr = new XAttribute("id", character.Id);
+                el.Add(typeAttr);
+
+                if (character.IsTeamDefault)
+                {
+                    XAttribute teamDefaultAttr = new XAttribute("team_default", "1");
+                    el.Add(teamDefaultAttr);
+                }
+
+                if (character.IsNoRandom)
+                {
+                    XAttribute noRandomAttr = new XAttribute("no_random", "1");
+                    el.Add(noRandomAttr);
+                }
+
+                foreach (var prop in character.Properties)
+                {
+                    XElement temp = new XElement(prop.Name, prop.Value);
+                    if (prop.HasSubproperties)
+                    {
+                        foreach (var subprop in prop.Subproperties)
+                        {
+                            var tempAttr = new XAttribute(subprop.Name, subprop.Value);
+                            temp.Add(tempAttr);
+                        }
+                    }
+                    el.Add(temp);
+                }
+
+                if (character.Includes.Count > 0)
+                {
+                    var includes = "\n";
+                    foreach (var item in character.Includes)
+                    {
+                        includes += item.Data + "\n";
+                    }
+                    XText txt = new XText(includes);
+                    el.Add(txt);
+                }
+
+                root.Add(el);
+            }
+
+            doc.Add(root);
+
+            try
+            {
+                doc.Save(_filepath);
+            }
+            catch (UnauthorizedAccessException e)
+            {
+                throw e;
+            }
+            catch (Exception e)
+            {
+                throw e;
+            }
+        }
+
+        public void Reset()
+        {
+            Filepath = null;
+
+            foreach (var item in Characters)
+            {
+                item.Properties.Clear();
+                item.Id = "";
+            }
+
+            Characters.Clear();
+        }
+    }
+}
