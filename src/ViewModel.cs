@@ -210,10 +210,10 @@ namespace dordeTia.NPCEditor
             {
                 Growl.Error($"Failed to open file \"{filename}\"");
             }
-            AddForTrace();
-            // Taken again after loading so the list shown is the file's collection, not a filtered
-            // copy from an earlier search.
+            // Taken again after loading so the list shown and traced is the file's collection, not
+            // a filtered copy from an earlier search.
             charactersCollection = file.Characters;
+            AddForTrace();
             OnPropertyChanged(nameof(Characters));
             OnPropertyChanged(nameof(Filepath));
             UpdateRichPresence();
@@ -439,7 +439,7 @@ namespace dordeTia.NPCEditor
             // IndexOf gives -1 for an absent character, which inserts at position 0.
             if (character != null)
             {
-                int index = charactersCollection.IndexOf(character);
+                int index = file.Characters.IndexOf(character);
                 file.Characters.Insert(index + 1, character_new);
             }
             else
@@ -459,7 +459,7 @@ namespace dordeTia.NPCEditor
                     Growl.Error("Character ID is too long. Shorten the identifier to duplicate");
                     return;
                 }
-                int index = charactersCollection.IndexOf(character);
+                int index = file.Characters.IndexOf(character);
                 // The copy is marked changed and traced so it counts as a change, then goes right
                 // after its source; "bandit" becomes "bandit_1".
                 Character character_new = character.Clone() as Character;
