@@ -1,6 +1,7 @@
 // Stand-in for the NAudio.Vorbis package, which is not served here: an Ogg Vorbis file read as a
 // NAudio WaveStream of IEEE float samples, decoded by the served NVorbis package.
 using System;
+using System.Runtime.InteropServices;
 using NAudio.Wave;
 using NVorbis;
 
@@ -27,13 +28,13 @@ namespace NAudio.Vorbis
             set => reader.SamplePosition = value / waveFormat.BlockAlign;
         }
 
-        public override int Read(byte[] buffer, int offset, int count)
+        public override int Read(byte[] buffer, int offset, int count) => Read(buffer.AsSpan(offset, count));
+
+        public override int Read(Span<byte> buffer)
         {
             // Whole sample frames only: one float per channel.
-            var samples = new float[count / waveFormat.BlockAlign * waveFormat.Channels];
-            int read = reader.ReadSamples(samples, 0, samples.Length);
-            Buffer.BlockCopy(samples, 0, buffer, offset, read * sizeof(float));
-            return read * sizeof(float);
+            var samples = MemoryMarshal.Cast<byte, float>(buffer);
+            return reader.ReadSamples(samples.Slice(0, samples.Length / waveFormat.Channels * waveFormat.Channels)) * sizeof(float);
         }
 
         protected override void Dispose(bool disposing)
