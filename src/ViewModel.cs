@@ -210,8 +210,8 @@ namespace dordeTia.NPCEditor
             {
                 Growl.Error($"Failed to open file \"{filename}\"");
             }
-            // Taken again after loading so the list shown and traced is the file's collection, not
-            // a filtered copy from an earlier search.
+            // Taken again after loading so the list shown is the file's collection, not a filtered
+            // copy from an earlier search.
             charactersCollection = file.Characters;
             AddForTrace();
             OnPropertyChanged(nameof(Characters));
