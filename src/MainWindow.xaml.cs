@@ -115,7 +115,15 @@ namespace dordeTia.NPCEditor
                     UpdateSkin(SkinType.Default);
                 }
 
-                (this.DataContext as ViewModel).Init();
+                // The settings were read, so an error of Init is shown as it is.
+                try
+                {
+                    (this.DataContext as ViewModel).Init();
+                }
+                catch (Exception e)
+                {
+                    Growl.Error(e.Message);
+                }
             }
             catch
             {
@@ -161,7 +169,8 @@ namespace dordeTia.NPCEditor
                 {
                     case MessageBoxResult.Yes:
                         (this.DataContext as ViewModel).SaveFile();
-                        e.Cancel = false;
+                        // A save that failed or was cancelled leaves the changes, and the editor open.
+                        e.Cancel = (this.DataContext as ViewModel).ChangesCount > 0;
                         break;
 
                     case MessageBoxResult.No:

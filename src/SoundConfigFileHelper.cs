@@ -12,13 +12,13 @@ namespace dordeTia.NPCEditor {
         public static string GenerateRandomFilename(string directoryPath) {
             string[] possibleCharacters = Directory.GetFiles(directoryPath);
             int index = Randomizer.Next(0, possibleCharacters.Length);
-            return possibleCharacters[index].Split('\\').Last();
+            return possibleCharacters.ElementAtOrDefault(index)?.Split('\\').Last();
         }
 
         public static string GenerateRandomSubDirectory(string directoryPath) {
             string[] possibleCharacters = Directory.GetDirectories(directoryPath);
             int index = Randomizer.Next(0, possibleCharacters.Length);
-            return possibleCharacters[index].Split('\\').Last();
+            return possibleCharacters.ElementAtOrDefault(index)?.Split('\\').Last();
         }
 
         public static string FindFirstExistFile(string directoryPath, string[] fileNames) {

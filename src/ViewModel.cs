@@ -297,6 +297,9 @@ namespace dordeTia.NPCEditor
             }) == MessageBoxResult.Yes)
             {
                 file.Reset();
+                // The list shown becomes the file's own again, as after loading.
+                charactersCollection = file.Characters;
+                OnPropertyChanged(nameof(Characters));
                 OnPropertyChanged(nameof(Filepath));
                 UpdateRichPresence();
                 Growl.Success("New file created successfully");
@@ -444,6 +447,9 @@ namespace dordeTia.NPCEditor
             }
             else
                 file.Characters.Add(character_new);
+            // After a search the list shown is a filtered copy, so the new character goes there too.
+            if (charactersCollection != file.Characters)
+                charactersCollection.Insert(character != null ? charactersCollection.IndexOf(character) + 1 : charactersCollection.Count, character_new);
 
             OnPropertyChanged(nameof(ChangesCount));
         }
@@ -467,6 +473,9 @@ namespace dordeTia.NPCEditor
                 MainChangesCounter.AddForTrace(character_new);
                 character_new.Id += "_1";
                 file.Characters.Insert(index + 1, character_new);
+                // After a search the list shown is a filtered copy, so the copy goes there too.
+                if (charactersCollection != file.Characters)
+                    charactersCollection.Insert(charactersCollection.IndexOf(character) + 1, character_new);
                 OnPropertyChanged(nameof(ChangesCount));
             }
         }

@@ -92,6 +92,19 @@ namespace dordeTia.NPCEditor.Tests
 
             Assert.Equal(new[] { "a" }, file.GetIdList());
             Assert.Equal("A", file.Characters[0].Properties[0].Value);
+
+            // A closing marker in the text before the comment, and one written after it.
+            path = Write("arrow.xml", "<xml><specific_character id=\"a\"><name>A --> B</name><!-- bad -- comment --></specific_character></xml>");
+            XmlFileFixer.RemoveIncorrectComments(path);
+            file.Load(path);
+            Assert.Equal("A --> B", file.Characters[0].Properties[0].Value);
+
+            // An unclosed comment is left as it is, so the file still fails to load.
+            const string unclosed = "<!-- never closed\n<xml><specific_character id=\"a\"/></xml>";
+            path = Write("unclosed.xml", unclosed);
+            XmlFileFixer.RemoveIncorrectComments(path);
+            Assert.Equal(unclosed, File.ReadAllText(path));
+            Assert.Throws<XmlException>(() => file.Load(path));
         }
 
         [Fact]
