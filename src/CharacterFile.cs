@@ -60,13 +60,13 @@ namespace dordeTia.NPCEditor
             {
                 if (node.Attributes != null)
                 {
-                    var typeAttr = node.Attributes.GetNamedItem("id");
+                    var idAttr = node.Attributes.GetNamedItem("id");
                     var teamDefaultAttr = node.Attributes.GetNamedItem("team_default");
                     var noRandomAttr = node.Attributes.GetNamedItem("no_random");
 
-                    if (typeAttr != null)
+                    if (idAttr != null)
                     {
-                        var character = new Character(typeAttr.Value);
+                        var character = new Character(idAttr.Value);
                         if (teamDefaultAttr != null)
                         {
                             character.IsTeamDefault = true;
@@ -133,8 +133,8 @@ namespace dordeTia.NPCEditor
             {
                 XElement el = new XElement("specific_character");
 
-                XAttribute typeAttr = new XAttribute("id", character.Id);
-                el.Add(typeAttr);
+                XAttribute idAttr = new XAttribute("id", character.Id);
+                el.Add(idAttr);
 
                 if (character.IsTeamDefault)
                 {
@@ -150,16 +150,16 @@ namespace dordeTia.NPCEditor
 
                 foreach (var prop in character.Properties)
                 {
-                    XElement temp = new XElement(prop.Name, prop.Value);
+                    XElement propElement = new XElement(prop.Name, prop.Value);
                     if (prop.HasSubproperties)
                     {
                         foreach (var subprop in prop.Subproperties)
                         {
                             var tempAttr = new XAttribute(subprop.Name, subprop.Value);
-                            temp.Add(tempAttr);
+                            propElement.Add(tempAttr);
                         }
                     }
-                    el.Add(temp);
+                    el.Add(propElement);
                 }
 
                 if (character.Includes.Count > 0)

@@ -6,11 +6,11 @@ namespace dordeTia.NPCEditor
     public class CharacterProperty : CharacterPropertyNode
     {
         public ObservableCollection<CharacterPropertyNode> Subproperties { get; set; }
-        public CharacterProperty(string _name) : base(_name)
+        public CharacterProperty(string name) : base(name)
         {
             Subproperties = new ObservableCollection<CharacterPropertyNode>();
         }
-        public CharacterProperty(string _name, string _value) : base(_name, _value)
+        public CharacterProperty(string name, string value) : base(name, value)
         {
             Subproperties = new ObservableCollection<CharacterPropertyNode>();
         }

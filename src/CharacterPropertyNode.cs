@@ -33,26 +33,26 @@ namespace dordeTia.NPCEditor
 
         public CharacterProperty Parent { get; set; }
 
-        public CharacterPropertyNode(string _name)
+        public CharacterPropertyNode(string name)
         {
-            Name = _name;
+            Name = name;
             Value = null;
             Parent = null;
 
             CommitChanges();
         }
-        public CharacterPropertyNode(string _name, CharacterProperty _parent)
+        public CharacterPropertyNode(string name, CharacterProperty parent)
         {
-            Name = _name;
+            Name = name;
             Value = null;
-            Parent = _parent;
+            Parent = parent;
 
             CommitChanges();
         }
-        public CharacterPropertyNode(string _name, string _value)
+        public CharacterPropertyNode(string name, string value)
         {
-            Name = _name;
-            Value = _value;
+            Name = name;
+            Value = value;
             Parent = null;
         }
     }

@@ -137,9 +137,9 @@ namespace dordeTia.NPCEditor
                     {
                         if (isConfirmed)
                         {
-                            var Settings = new SettingsWindow(this);
-                            Settings.ShowDialog();
-                            if (Settings.DialogResult == true)
+                            var settingsWindow = new SettingsWindow(this);
+                            settingsWindow.ShowDialog();
+                            if (settingsWindow.DialogResult == true)
                             {
                                 Growl.Clear();
                                 (this.DataContext as ViewModel).Init();
@@ -260,9 +260,9 @@ namespace dordeTia.NPCEditor
 
         private void SideMenuItem_MouseLeftButtonDown_1(object sender, MouseButtonEventArgs e)
         {
-            var Settings = new SettingsWindow(this);
-            Settings.ShowDialog();
-            if (Settings.DialogResult == true)
+            var settingsWindow = new SettingsWindow(this);
+            settingsWindow.ShowDialog();
+            if (settingsWindow.DialogResult == true)
             {
                 Growl.Clear();
                 (this.DataContext as ViewModel).Init();

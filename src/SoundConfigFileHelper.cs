@@ -10,15 +10,15 @@ namespace dordeTia.NPCEditor {
         private static Random Randomizer = new Random((int)DateTime.Now.Ticks);
 
         public static string GenerateRandomFilename(string directoryPath) {
-            string[] possibleCharacters = Directory.GetFiles(directoryPath);
-            int index = Randomizer.Next(0, possibleCharacters.Length);
-            return possibleCharacters.ElementAtOrDefault(index)?.Split('\\').Last();
+            string[] files = Directory.GetFiles(directoryPath);
+            int index = Randomizer.Next(0, files.Length);
+            return files.ElementAtOrDefault(index)?.Split('\\').Last();
         }
 
         public static string GenerateRandomSubDirectory(string directoryPath) {
-            string[] possibleCharacters = Directory.GetDirectories(directoryPath);
-            int index = Randomizer.Next(0, possibleCharacters.Length);
-            return possibleCharacters.ElementAtOrDefault(index)?.Split('\\').Last();
+            string[] directories = Directory.GetDirectories(directoryPath);
+            int index = Randomizer.Next(0, directories.Length);
+            return directories.ElementAtOrDefault(index)?.Split('\\').Last();
         }
 
         public static string FindFirstExistFile(string directoryPath, string[] fileNames) {
