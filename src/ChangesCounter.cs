@@ -26,7 +26,7 @@ namespace dordeTia.NPCEditor {
 
         public int ChangesCount {
             get {
-                return (changeableObjects.Where(changeableObject => changeableObject.HasChanges)).Count();
+                return changeableObjects.Where(changeableObject => changeableObject.HasChanges).Count();
             }
         }
 

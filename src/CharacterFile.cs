@@ -121,7 +121,7 @@ namespace dordeTia.NPCEditor
 
         public List<string> GetIdList()
         {
-            return Characters.Select((Character c) => { return c.Id; }).ToList();
+            return Characters.Select(c => c.Id).ToList();
         }
 
         public void Save(string _filepath)

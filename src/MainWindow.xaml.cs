@@ -92,7 +92,7 @@ namespace dordeTia.NPCEditor
             // update here to fix incompletely updated components (like color picker)
             this.Resources.MergedDictionaries.Add(HandyControl.Tools.ResourceHelper.GetSkin(skin));
             System.Windows.Application.Current.Resources.MergedDictionaries.Add(new ResourceDictionary() { Source = new Uri("pack://application:,,,/HandyControl;component/Themes/Theme.xaml") });
-            (System.Windows.Application.Current.MainWindow as System.Windows.Window)?.OnApplyTemplate();
+            System.Windows.Application.Current.MainWindow?.OnApplyTemplate();
 
             if (skin == SkinType.Dark)
                 this.Background = new SolidColorBrush(Color.FromRgb(45, 45, 48));

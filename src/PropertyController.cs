@@ -11,7 +11,7 @@ namespace dordeTia.NPCEditor {
         }
 
         #region Property methods
-        private object GetProperty(string key) {
+        private string GetProperty(string key) {
             try {
                 if (Character.Properties.Any(n => n.Name == key)) {
                     return Character.Properties.Where(n => n.Name == key)
@@ -35,7 +35,7 @@ namespace dordeTia.NPCEditor {
             } catch { }
         }
 
-        private object GetSubproperty(string key, string subKey) {
+        private string GetSubproperty(string key, string subKey) {
             if (Character.Properties.Any(n => n.Name == key)
                 && Character.Properties
                             .FirstOrDefault(n => n.Name == key)
@@ -79,45 +79,45 @@ namespace dordeTia.NPCEditor {
         #endregion
 
         public string Name {
-            get { return (string)GetProperty(Constants.Name); }
+            get { return GetProperty(Constants.Name); }
             set { SetProperty(Constants.Name, value); }
         }
 
         public string Icon {
-            get { return (string)GetProperty(Constants.Icon); }
+            get { return GetProperty(Constants.Icon); }
             set { SetProperty(Constants.Icon, value); }
         }
 
         public string Biography {
-            get { return (string)GetProperty(Constants.Biography); }
+            get { return GetProperty(Constants.Biography); }
             set { SetProperty(Constants.Biography, value); }
         }
 
         public int MapIconX {
-            get { return int.Parse((string)GetSubproperty(Constants.MapIcon, Constants.X)); }
+            get { return int.Parse(GetSubproperty(Constants.MapIcon, Constants.X)); }
             set { SetSubproperty(Constants.MapIcon, Constants.X, value.ToString()); }
 
         }
 
         public int MapIconY {
-            get { return int.Parse((string)GetSubproperty(Constants.MapIcon, Constants.Y)); }
+            get { return int.Parse(GetSubproperty(Constants.MapIcon, Constants.Y)); }
             set { SetSubproperty(Constants.MapIcon, Constants.Y, value.ToString()); }
         }
 
         public string Team {
-            get { return (string)GetProperty(Constants.Team); }
+            get { return GetProperty(Constants.Team); }
             set { SetProperty(Constants.Team, value); }
         }
 
         public string Supplies {
-            get { return (string)GetProperty(Constants.Supplies); }
+            get { return GetProperty(Constants.Supplies); }
             set { SetProperty(Constants.Supplies, value); }
         }
 
         public int MinimalMoney {
             get {
                 try {
-                    return int.Parse((string)GetSubproperty(Constants.Money, Constants.Minimal));
+                    return int.Parse(GetSubproperty(Constants.Money, Constants.Minimal));
                 } catch {
                     return 0;
                 }
@@ -128,7 +128,7 @@ namespace dordeTia.NPCEditor {
         public int MaximalMoney {
             get {
                 try {
-                    return int.Parse((string)GetSubproperty(Constants.Money, Constants.Maximal));
+                    return int.Parse(GetSubproperty(Constants.Money, Constants.Maximal));
                 } catch {
                     return 0;
                 }
@@ -138,29 +138,29 @@ namespace dordeTia.NPCEditor {
 
         public bool MoneyInfinitive {
             get {
-                return (string)GetSubproperty(Constants.Money, Constants.Infinitive) == "1";
+                return GetSubproperty(Constants.Money, Constants.Infinitive) == "1";
             }
             set { SetSubproperty(Constants.Money, Constants.Infinitive, (value ? "1" : "0")); }
         }
 
         public string Class {
-            get { return (string)GetProperty(Constants.Class); }
+            get { return GetProperty(Constants.Class); }
             set { SetProperty(Constants.Class, value); }
         }
 
         public string Community {
-            get { return (string)GetProperty(Constants.Community); }
+            get { return GetProperty(Constants.Community); }
             set { SetProperty(Constants.Community, value); }
         }
 
         public string Terrain {
-            get { return (string)GetProperty(Constants.Terrain); }
+            get { return GetProperty(Constants.Terrain); }
             set { SetProperty(Constants.Terrain, value); }
         }
 
         public string SoundConfig {
             get {
-                return (string)GetProperty(Constants.SoundConfig); 
+                return GetProperty(Constants.SoundConfig); 
             }
             set { SetProperty(Constants.SoundConfig, value); }
         }
@@ -168,7 +168,7 @@ namespace dordeTia.NPCEditor {
         public int Rank {
             get {
                 int result = 0;
-                int.TryParse((string)GetProperty(Constants.Rank), out result);
+                int.TryParse(GetProperty(Constants.Rank), out result);
                 return result;
             }
             set { SetProperty(Constants.Rank, value.ToString()); }
@@ -177,19 +177,19 @@ namespace dordeTia.NPCEditor {
         public int Reputation {
             get {
                 int result = 0;
-                int.TryParse((string)GetProperty(Constants.Reputation), out result);
+                int.TryParse(GetProperty(Constants.Reputation), out result);
                 return result;
             }
             set { SetProperty(Constants.Reputation, value.ToString()); }
         }
 
         public string Visual {
-            get { return (string)GetProperty(Constants.Visual); }
+            get { return GetProperty(Constants.Visual); }
             set { SetProperty(Constants.Visual, value); }
         }
 
         public string StartDialog {
-            get { return (string)GetProperty(Constants.StartDialog); }
+            get { return GetProperty(Constants.StartDialog); }
             set { SetProperty(Constants.StartDialog, value); }
         }
 

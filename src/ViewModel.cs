@@ -537,9 +537,8 @@ namespace dordeTia.NPCEditor
                 {
                     var parent_property = (property as CharacterPropertyNode).Parent;
                     int index = parent_property.Subproperties.IndexOf(property as CharacterPropertyNode);
-                    // The new node goes right after the selected one under the same parent; in
-                    // this branch the conditional always yields that parent.
-                    parent_property.Subproperties.Insert(index + 1, new CharacterPropertyNode("new_property", property as CharacterPropertyNode == null ? property as CharacterProperty : (property as CharacterPropertyNode).Parent));
+                    // The new node goes right after the selected one under the same parent.
+                    parent_property.Subproperties.Insert(index + 1, new CharacterPropertyNode("new_property", parent_property));
                 }
             }
         }
@@ -633,7 +632,7 @@ namespace dordeTia.NPCEditor
                         // Shows the first map element whose id equals the icon property; with no
                         // match or no loaded map there is no image.
                         if (iconsMap.ImageMapElements.Any(icon => icon.ElementId == characterProperties.Icon))
-                            return iconsMap.ImageMapElements.Where(delegate (ImageMapElement icon) { return icon.ElementId == characterProperties.Icon; }).FirstOrDefault().CroppedImage;
+                            return iconsMap.ImageMapElements.Where(icon => icon.ElementId == characterProperties.Icon).FirstOrDefault().CroppedImage;
                     }
                     return null;
                 }
