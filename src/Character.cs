@@ -77,8 +77,7 @@ namespace dordeTia.NPCEditor
                 {
                     foreach (var sprop in prop.Subproperties)
                     {
-                        var newSprop = new CharacterPropertyNode(sprop.Name, sprop.Value) { Parent = newProp };
-                        newProp.Subproperties.Add(newSprop);
+                        newProp.Subproperties.Add(new CharacterPropertyNode(sprop.Name, sprop.Value) { Parent = newProp });
                     }
                 }
                 newChar.Properties.Add(newProp);

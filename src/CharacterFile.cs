@@ -100,11 +100,10 @@ namespace dordeTia.NPCEditor
                                     foreach (XmlNode subproperty in propNode.Attributes)
                                     {
                                         var prop = character.Properties.ElementAt(i);
-                                        var newSubprop = new CharacterPropertyNode(subproperty.Name, subproperty.Value)
+                                        prop.Subproperties.Add(new CharacterPropertyNode(subproperty.Name, subproperty.Value)
                                         {
                                             Parent = prop
-                                        };
-                                        prop.Subproperties.Add(newSubprop);
+                                        });
                                     }
                                 }
 
@@ -133,19 +132,16 @@ namespace dordeTia.NPCEditor
             {
                 XElement el = new XElement("specific_character");
 
-                XAttribute idAttr = new XAttribute("id", character.Id);
-                el.Add(idAttr);
+                el.Add(new XAttribute("id", character.Id));
 
                 if (character.IsTeamDefault)
                 {
-                    XAttribute teamDefaultAttr = new XAttribute("team_default", "1");
-                    el.Add(teamDefaultAttr);
+                    el.Add(new XAttribute("team_default", "1"));
                 }
 
                 if (character.IsNoRandom)
                 {
-                    XAttribute noRandomAttr = new XAttribute("no_random", "1");
-                    el.Add(noRandomAttr);
+                    el.Add(new XAttribute("no_random", "1"));
                 }
 
                 foreach (var prop in character.Properties)
@@ -155,8 +151,7 @@ namespace dordeTia.NPCEditor
                     {
                         foreach (var subprop in prop.Subproperties)
                         {
-                            var tempAttr = new XAttribute(subprop.Name, subprop.Value);
-                            propElement.Add(tempAttr);
+                            propElement.Add(new XAttribute(subprop.Name, subprop.Value));
                         }
                     }
                     el.Add(propElement);
@@ -169,8 +164,7 @@ namespace dordeTia.NPCEditor
                     {
                         includes += item.Data + "\n";
                     }
-                    XText txt = new XText(includes);
-                    el.Add(txt);
+                    el.Add(new XText(includes));
                 }
 
                 root.Add(el);

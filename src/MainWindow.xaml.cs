@@ -69,8 +69,7 @@ namespace dordeTia.NPCEditor
         public void SetRenderWindow(System.Windows.Forms.Control renderWindow)
         {
             this.PreviewArea.Children.Clear();
-            var control = new WindowsFormsHost() { Child = renderWindow };
-            this.PreviewArea.Children.Add(control);
+            this.PreviewArea.Children.Add(new WindowsFormsHost() { Child = renderWindow });
         }
 
         private void LoadHandyResources()

@@ -167,8 +167,7 @@ namespace dordeTia.NPCEditor {
 
         public int Rank {
             get {
-                int result = 0;
-                int.TryParse(GetProperty(Constants.Rank), out result);
+                int.TryParse(GetProperty(Constants.Rank), out int result);
                 return result;
             }
             set { SetProperty(Constants.Rank, value.ToString()); }
@@ -176,8 +175,7 @@ namespace dordeTia.NPCEditor {
 
         public int Reputation {
             get {
-                int result = 0;
-                int.TryParse(GetProperty(Constants.Reputation), out result);
+                int.TryParse(GetProperty(Constants.Reputation), out int result);
                 return result;
             }
             set { SetProperty(Constants.Reputation, value.ToString()); }

@@ -7,8 +7,7 @@ namespace dordeTia.NPCEditor {
             try {
                 using (StreamReader streamReader = new StreamReader(fileName)) {
                     string json = streamReader.ReadToEnd();
-                    Settings result = JsonSerializer.Deserialize<Settings>(json);
-                    return result;
+                    return JsonSerializer.Deserialize<Settings>(json);
                 }
             } catch (FileNotFoundException fnfe) {
                 throw fnfe;

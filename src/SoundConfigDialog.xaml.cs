@@ -12,7 +12,6 @@ namespace dordeTia.NPCEditor {
 
         public SoundConfigDialog() {
             InitializeComponent();
-            viewModel = new SoundConfigDialogViewModel();
             DataContext = viewModel;
             viewModel.Init();
         }

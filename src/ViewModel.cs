@@ -238,10 +238,7 @@ namespace dordeTia.NPCEditor
             if (string.IsNullOrEmpty(file.Filepath))
                 MainWindow.presence.Details = "No file";
             else
-            {
-                string[] pathnames = file.Filepath.Split('\\');
-                MainWindow.presence.Details = pathnames.Last();
-            }
+                MainWindow.presence.Details = file.Filepath.Split('\\').Last();
 
             if (selectedCharacter != null)
             {

@@ -13,7 +13,6 @@ namespace dordeTia.NPCEditor {
 
         public VisualDialog() {
             InitializeComponent();
-            viewModel = new VisualDialogViewModel();
             DataContext = viewModel;
             viewModel.Init();
         }
