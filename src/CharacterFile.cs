@@ -60,9 +60,9 @@ namespace dordeTia.NPCEditor
             {
                 if (node.Attributes != null)
                 {
-                    var idAttr = node.Attributes.GetNamedItem("id");
-                    var teamDefaultAttr = node.Attributes.GetNamedItem("team_default");
-                    var noRandomAttr = node.Attributes.GetNamedItem("no_random");
+                    var idAttr = node.Attributes.GetNamedItem(Constants.Id);
+                    var teamDefaultAttr = node.Attributes.GetNamedItem(Constants.TeamDefault);
+                    var noRandomAttr = node.Attributes.GetNamedItem(Constants.NoRandom);
 
                     if (idAttr != null)
                     {
@@ -130,18 +130,18 @@ namespace dordeTia.NPCEditor
 
             foreach (var character in Characters)
             {
-                XElement el = new XElement("specific_character");
+                XElement el = new XElement(Constants.SpecificCharacter);
 
-                el.Add(new XAttribute("id", character.Id));
+                el.Add(new XAttribute(Constants.Id, character.Id));
 
                 if (character.IsTeamDefault)
                 {
-                    el.Add(new XAttribute("team_default", "1"));
+                    el.Add(new XAttribute(Constants.TeamDefault, "1"));
                 }
 
                 if (character.IsNoRandom)
                 {
-                    el.Add(new XAttribute("no_random", "1"));
+                    el.Add(new XAttribute(Constants.NoRandom, "1"));
                 }
 
                 foreach (var prop in character.Properties)

@@ -103,7 +103,7 @@ namespace dordeTia.NPCEditor
         {
             try
             {
-                Global.Settings = SettingsFileHelper.Load("settings.json");
+                Global.Settings = SettingsFileHelper.Load(Constants.SettingsFileName);
 
                 if (Global.Settings.DarkThemeEnabled)
                 {

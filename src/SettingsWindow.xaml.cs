@@ -37,7 +37,7 @@ namespace dordeTia.NPCEditor
                 Global.Settings.GamedataPath += '\\';
             }
 
-            SettingsFileHelper.Save("settings.json");
+            SettingsFileHelper.Save(Constants.SettingsFileName);
 
             DialogResult = true;
         }

@@ -132,9 +132,9 @@ namespace dordeTia.NPCEditor
                 IconsMap = new ImageMap();
                 OnPropertyChanged(nameof(IconsMap));
                 // The portraits file is tried first and the unique NPC file only if that fails.
-                isImageMapLoaded = TryLoadIcons("ui_actor_portrets.xml");
+                isImageMapLoaded = TryLoadIcons(Constants.PortretsFilename);
                 if (!isImageMapLoaded)
-                    isImageMapLoaded = TryLoadIcons("ui_npc_unique.xml");
+                    isImageMapLoaded = TryLoadIcons(Constants.UniqueFilename);
             }
 
             UpdateRichPresence();
@@ -408,30 +408,30 @@ namespace dordeTia.NPCEditor
         {
             Character character_new = new Character("new_character") { IsTeamDefault = true };
 
-            character_new.Properties.Add(new CharacterProperty("name", "GENERATE_NAME_stalker"));
-            character_new.Properties.Add(new CharacterProperty("icon", "ui_inGame2_neutral_1"));
-            var map_icon = new CharacterProperty("map_icon");
-            map_icon.Subproperties.Add(new CharacterPropertyNode("x", map_icon) { Value = "1" });
-            map_icon.Subproperties.Add(new CharacterPropertyNode("y", map_icon) { Value = "0" });
+            character_new.Properties.Add(new CharacterProperty(Constants.Name, "GENERATE_NAME_stalker"));
+            character_new.Properties.Add(new CharacterProperty(Constants.Icon, "ui_inGame2_neutral_1"));
+            var map_icon = new CharacterProperty(Constants.MapIcon);
+            map_icon.Subproperties.Add(new CharacterPropertyNode(Constants.X, map_icon) { Value = "1" });
+            map_icon.Subproperties.Add(new CharacterPropertyNode(Constants.Y, map_icon) { Value = "0" });
             character_new.Properties.Add(map_icon);
-            character_new.Properties.Add(new CharacterProperty("bio", string.Empty));
-            character_new.Properties.Add(new CharacterProperty("class", string.Empty));
-            character_new.Properties.Add(new CharacterProperty("community", "stalker"));
-            character_new.Properties.Add(new CharacterProperty("terrain_sect", "stalker_terrain"));
+            character_new.Properties.Add(new CharacterProperty(Constants.Biography, string.Empty));
+            character_new.Properties.Add(new CharacterProperty(Constants.Class, string.Empty));
+            character_new.Properties.Add(new CharacterProperty(Constants.Community, "stalker"));
+            character_new.Properties.Add(new CharacterProperty(Constants.Terrain, "stalker_terrain"));
             // PlaySound resolves this under the gamedata sounds folder, so it stays relative and
             // ends with a backslash.
-            character_new.Properties.Add(new CharacterProperty("snd_config", @"characters_voice\human_01\stalker\"));
-            character_new.Properties.Add(new CharacterProperty("rank", "0"));
-            character_new.Properties.Add(new CharacterProperty("reputation", "0"));
-            var money_node = new CharacterProperty("money");
-            money_node.Subproperties.Add(new CharacterPropertyNode("min", money_node) { Value = "0" });
-            money_node.Subproperties.Add(new CharacterPropertyNode("max", money_node) { Value = "0" });
-            money_node.Subproperties.Add(new CharacterPropertyNode("infinitive", money_node) { Value = "0" });
+            character_new.Properties.Add(new CharacterProperty(Constants.SoundConfig, @"characters_voice\human_01\stalker\"));
+            character_new.Properties.Add(new CharacterProperty(Constants.Rank, "0"));
+            character_new.Properties.Add(new CharacterProperty(Constants.Reputation, "0"));
+            var money_node = new CharacterProperty(Constants.Money);
+            money_node.Subproperties.Add(new CharacterPropertyNode(Constants.Minimal, money_node) { Value = "0" });
+            money_node.Subproperties.Add(new CharacterPropertyNode(Constants.Maximal, money_node) { Value = "0" });
+            money_node.Subproperties.Add(new CharacterPropertyNode(Constants.Infinitive, money_node) { Value = "0" });
             character_new.Properties.Add(money_node);
-            character_new.Properties.Add(new CharacterProperty("visual", @"actors\stalker_neutral\stalker_neutral_1"));
+            character_new.Properties.Add(new CharacterProperty(Constants.Visual, @"actors\stalker_neutral\stalker_neutral_1"));
             // The value holds a tab, the text "[spawn] ", a literal backslash and n, and a real
             // line break.
-            character_new.Properties.Add(new CharacterProperty("supplies", "\t[spawn] \\n\n"));
+            character_new.Properties.Add(new CharacterProperty(Constants.Supplies, "\t[spawn] \\n\n"));
             // Marked changed before tracing so the new character raises the change count.
             character_new.Change();
             MainChangesCounter.AddForTrace(character_new);
